@@ -40,7 +40,7 @@ public class CarController : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		if (GameState.state == GameState.State.None)
+		if (GameState.state == GameState.State.Null)
 		{
 			return;
 		}

@@ -127,7 +127,7 @@ public class UIPlaying : MonoBehaviour {
 	void OnApplicationFocus(bool focus){
 		// Losing focus during a run pauses it through the game controller, but never on the start
 		// menu, during the tutorial, or on screens that already stop play.
-		if(GameState.state == GameState.State.StartMenu || Tutorial.instance != null) return;
+		if(GameState.state == GameState.State.UI || Tutorial.instance != null) return;
 		if(GameState.state != GameState.State.Pause && GameState.state != GameState.State.Over && GameState.state != GameState.State.SaveMe && GameState.state != GameState.State.Tutorial){
 			uiCtrl.gameCtrl.pause();
 		}
@@ -137,7 +137,7 @@ public class UIPlaying : MonoBehaviour {
 	/// silences its sounds.
 	/// </summary>
 	void OnApplicationPause(bool pause){
-		if(GameState.state == GameState.State.StartMenu || Tutorial.instance != null) return;
+		if(GameState.state == GameState.State.UI || Tutorial.instance != null) return;
 		if(GameState.state == GameState.State.Pause){
 			AudioController.pauseSounds();	
 		}
@@ -179,7 +179,7 @@ public class UIPlaying : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(GameState.state == GameState.State.StartMenu) return;
+		if(GameState.state == GameState.State.UI) return;
 		
 		if(Input.GetKeyDown(KeyCode.Escape) 
 			&& GameState.state != GameState.State.Pause
