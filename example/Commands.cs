@@ -28,7 +28,7 @@ public static class Commands
 
 	/// <summary>
 	/// Touches the centre of the named object's GUITexture for a frame, releases it the next and
-	/// runs a few frames for the screen to read the click. Waits first, up to pressPatience, while
+	/// runs a few frames for the screen to read the click (and a level it loads to start). Waits first, up to pressPatience, while
 	/// the object is not showing or its button is disabled.
 	/// </summary>
 	public static string press(string objectName)
@@ -47,7 +47,7 @@ public static class Commands
 		Host.Touch(o.guiTexture.GetScreenRect().center);
 		Host.Frame(step);
 		Host.Release();
-		frames(3);
+		frames(4);
 		if (wasHolding) hold();
 		return state();
 	}

@@ -10,7 +10,7 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		string localData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+		string localData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
 		string dataPath = string.IsNullOrEmpty(localData) ? Path.GetFullPath("save") : Path.Combine(localData, "racing-example");
 		Directory.CreateDirectory(dataPath);
 		Console.WriteLine("saved data: " + dataPath);

@@ -73,10 +73,10 @@ public static class Scenes
 		shared = new Dictionary<Type, Component>();
 		buttonCount = 0;
 		font = new Font { name = "Arial", material = new Material((Shader)null) { name = "Font Material" } };
-		prefabs = new GameObject("Prefabs");
-		prefabs.active = false;
 
 		main<GameController>(null);
+		prefabs = new GameObject("Prefabs");
+		prefabs.active = false;
 		UIController ui = main<UIController>(null);
 		UIMainMenu menu = screen<UIMainMenu>(ui);
 		UIStore store = screen<UIStore>(ui);
@@ -138,7 +138,8 @@ public static class Scenes
 		wire(gameOver);
 		clip(gameOver.newBestObject, "NewBest", 1.5f);
 
-		// Save me: its windows, the coin packs in the more-coins window.
+		// Save me (no move-in animation: its hide then hands the outcome to the game-over screen at
+		// once): its windows, the coin packs in the more-coins window.
 		saveMe.uiMoreCoins = child(saveMe.transform, "windowMoreCoinsObject").AddComponent<UIMoreCoins>();
 		saveMe.windowMoreCoinsObject = saveMe.uiMoreCoins.gameObject;
 		wire(saveMe, "windowYeahObject: btYeah btExit_Yeah yeahWindowDescribe; windowBuyObject: btBuy btExit_Buy buyWindowDescribe; " +
@@ -168,7 +169,9 @@ public static class Scenes
 		goldCreater.goldEffectTemplate = template("goldEffect");
 
 		wire(audio);
-		foreach (AudioSource sound in audio.sounds) sound.clip = new AudioClip { name = sound.name, length = 1f };
+		// The effects' lengths in AudioName order (the countdown's as long as the countdown).
+		float[] lengths = { 2f, 1f, 1f, 0.5f, 1f, 3.2f, 3f };
+		for (int i = 0; i < lengths.Length; i++) audio.sounds[i].clip = new AudioClip { name = ((AudioName)i).ToString(), length = lengths[i] };
 		audio.music.loop = true;
 		wire(tutorial);
 		tutorial.hintSpeedUp.AddComponent<GUIText>().text = "Hold the screen to speed up";
@@ -251,6 +254,7 @@ public static class Scenes
 			warning.AddComponent<GUITexture>().texture = blank("warning");
 			clip(warning, "Warning", 2f);
 		}
+		foreach (RoadEx roadEx in roadCtrl.roadexList) wire(roadEx);
 	}
 
 	/// <summary>

@@ -30,14 +30,8 @@ public class AudioController : MonoBehaviour {
 	/// </summary>
 	public AudioSource music;
 
-	/// <summary>
-	/// The effects that turnOffEffect silenced while they played, for turnOnEffect to play on.
-	/// </summary>
-	private bool[] isSilenced;
-
 	void Awake () {
 		instance = this;
-		isSilenced = new bool[sounds.Length];
 	}
 
 	void Start () {
@@ -51,7 +45,6 @@ public class AudioController : MonoBehaviour {
 
 	public static void stopSound (AudioName name) {
 		instance.sounds[(int)name].Stop();
-		instance.isSilenced[(int)name] = false;
 	}
 
 	public static void turnOnMusic () {
@@ -62,20 +55,18 @@ public class AudioController : MonoBehaviour {
 		instance.music.Stop();
 	}
 
+	/// <summary>
+	/// Effects that play on (a looping engine) are heard again.
+	/// </summary>
 	public static void turnOnEffect () {
-		for (int i = 0; i < instance.sounds.Length; i++) {
-			if (instance.isSilenced[i]) instance.sounds[i].Play();
-			instance.isSilenced[i] = false;
-		}
+		for (int i = 0; i < instance.sounds.Length; i++) instance.sounds[i].mute = false;
 	}
 
+	/// <summary>
+	/// Silences the effects that play; playSound starts none while GameData.isSounding is off.
+	/// </summary>
 	public static void turnOffEffect () {
-		for (int i = 0; i < instance.sounds.Length; i++) {
-			if (instance.sounds[i].isPlaying) {
-				instance.sounds[i].Pause();
-				instance.isSilenced[i] = true;
-			}
-		}
+		for (int i = 0; i < instance.sounds.Length; i++) instance.sounds[i].mute = true;
 	}
 
 	/// <summary>

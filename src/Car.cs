@@ -28,8 +28,14 @@ public class Car : MonoBehaviour
 	/// </summary>
 	public int				maxBlood = 3;
 	
+	/// <summary>
+	/// Tilt strength, set by CarController on Prepare from the control option.
+	/// </summary>
 	public static float		sensitivityFactor = 1.0f;
 	
+	/// <summary>
+	/// This level's base and top speed (shiftUp raises them); blood left in this run.
+	/// </summary>
 	public float			currentBaseSpeed;
 	public float			currentTopSpeed;
 	public int				blood;

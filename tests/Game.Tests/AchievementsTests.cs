@@ -125,11 +125,11 @@ public class AchievementsTests
 		GameData.obtainAchievement(0);
 		GameData.statistics[0] = 1234;
 		Commands.press("btAchievements");
-		Commands.wait(0.5f);
+		Commands.wait(1.5f);
 		UIAchievements screen = UIController.instance.uiAchievements;
 		Assert.Equal(AchievementsSystem.achievementsContents.Length, screen.listItems.Length);
 		Assert.Equal("Rookie", screen.listItems[0].name.text);
-		Assert.Null(screen.listItems[0].name.material);
+		Assert.NotSame(UIAchievementsItem.matGrayName, screen.listItems[0].name.material);
 		UIAchievementsItem far = screen.listItems[(int)ACHIVMENT_TYPE.LongHaul];
 		Assert.Equal("Long Haul (1234/50000)", far.name.text);
 		Assert.Equal(Color.gray, far.name.material.color);

@@ -27,6 +27,15 @@ public class StoreTests
 		Scenes.start(copy);
 	}
 
+	/// <summary>
+	/// A main-menu button, then the menu's move-out before the next screen opens.
+	/// </summary>
+	static void pressOnMenu(string name)
+	{
+		Commands.press(name);
+		Commands.wait(1.1f);
+	}
+
 	static bool showing(string name) { return Host.Find(name) != null; }
 	static string text(string name) { return Host.Find(name).guiText.text; }
 
@@ -43,7 +52,7 @@ public class StoreTests
 	{
 		string path = start();
 		GameData.saveGoldAmounts(3000);
-		Commands.press("btStore");
+		pressOnMenu("btStore");
 		Assert.True(showing("btItems0"));
 		Assert.False(showing("btPlay"));
 		Assert.Equal("3000", text("numGold"));
@@ -108,12 +117,13 @@ public class StoreTests
 	public void playOnTheMainMenuGoesThroughTheStoreToARun()
 	{
 		start();
-		Commands.press("btPlay");
+		pressOnMenu("btPlay");
 		Assert.True(showing("UIStore"));
 		Assert.False(showing("UIMainMenu"));
 		Assert.False(showing("btItems0"));
 		Commands.press("btBack");
 		Assert.True(showing("UIMainMenu"));
+		Assert.False(showing("UIStore"));
 		Commands.press("btPlay");
 		Commands.press("btPlay");
 		Assert.False(showing("UIStore"));
