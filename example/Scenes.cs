@@ -49,6 +49,8 @@ public static class Scenes
 	public static void start(string persistentDataPath)
 	{
 		Host.Reset();
+		// A fresh process opens on the main menu.
+		GameController.enterMode = GameController.EnterMode.UI_MainMenu;
 		Commands.isHolding = false;
 		Directory.CreateDirectory(persistentDataPath);
 		Application.persistentDataPath = persistentDataPath;

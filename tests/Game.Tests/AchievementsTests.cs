@@ -1,40 +1,13 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Run;
 
 /// <summary>
 /// Achievements and statistics through the scene: the first game, an event's target, the list, the totals.
 /// </summary>
 public class AchievementsTests
 {
-	static string start()
-	{
-		string path = Directory.CreateTempSubdirectory().FullName;
-		GameController.enterMode = GameController.EnterMode.UI_MainMenu;
-		Scenes.start(path);
-		GameData.setFirstInGameToFalse();
-		return path;
-	}
-
-	static void toPlay()
-	{
-		Commands.press("btPlay");
-		Commands.press("btPlay");
-		Commands.wait(3.5f);
-		Assert.Equal(GameState.State.Play, GameState.state);
-	}
-
-	static void crashOut()
-	{
-		for (int i = 0; i < 200 && GameState.state != GameState.State.Over; i++)
-		{
-			Commands.tilt(i % 40 < 20 ? 1 : -1);
-			Commands.wait(0.3f);
-		}
-		Commands.tilt(0);
-		Assert.Equal(GameState.State.Over, GameState.state);
-	}
-
 	static int bonusOfNew(bool[] had)
 	{
 		int bonus = 0;

@@ -1,33 +1,16 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Run;
 
 /// <summary>
 /// The sound: the options' and the pause screen's toggles, the coin's sound.
 /// </summary>
 public class AudioTests
 {
-	static void start()
-	{
-		GameController.enterMode = GameController.EnterMode.UI_MainMenu;
-		Scenes.start(Directory.CreateTempSubdirectory().FullName);
-	}
-
 	static AudioSource sound(AudioName name) { return AudioController.instance.sounds[(int)name]; }
 
 	static bool heard(AudioName name) { return sound(name).isPlaying && !sound(name).mute; }
-
-	/// <summary>
-	/// Main menu's Play, the store's Play, the countdown: the run is on.
-	/// </summary>
-	static void toPlay()
-	{
-		GameData.setFirstInGameToFalse();
-		Commands.press("btPlay");
-		Commands.press("btPlay");
-		Commands.wait(3.5f);
-		Assert.Equal(GameState.State.Play, GameState.state);
-	}
 
 	[Fact]
 	public void optionsTogglesSilenceAndRestoreEffectsAndMusic()

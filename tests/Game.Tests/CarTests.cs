@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Run;
 
 /// <summary>
 /// The player's car and the traffic (issue 6), through the scene the example builds.
@@ -15,22 +16,10 @@ public class CarTests
 	/// </summary>
 	static void startRun(bool traffic = false)
 	{
-		Scenes.start(Directory.CreateTempSubdirectory().FullName);
+		start();
 		Host.Log = s => { };
-		GameData.setFirstInGameToFalse();
 		GameController.instance.aiCtrl.enabled = traffic;
-		Commands.press("btPlay");
-		Commands.press("btPlay");
-		Assert.True(until(() => GameState.state == GameState.State.Play, 6));
-	}
-
-	/// <summary>
-	/// Runs frames until the condition holds or the time is up; whether it held.
-	/// </summary>
-	static bool until(Func<bool> condition, float seconds)
-	{
-		for (float t = 0; t < seconds && !condition(); t += Commands.step) Host.Frame(Commands.step);
-		return condition();
+		toPlay();
 	}
 
 	static string progress(ACHIVMENT_TYPE type)

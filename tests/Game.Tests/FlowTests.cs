@@ -1,23 +1,13 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Run;
 
 /// <summary>
 /// The game's flow through the scene: start, countdown, pause, game over, back to the menu, tutorial.
 /// </summary>
 public class FlowTests
 {
-	static string start()
-	{
-		string path = Directory.CreateTempSubdirectory().FullName;
-		// A fresh process: the statics a scene load keeps start over.
-		GameController.enterMode = GameController.EnterMode.UI_MainMenu;
-		Scenes.start(path);
-		return path;
-	}
-
-	static bool showing(string name) { return Host.Find(name) != null; }
-
 	/// <summary>
 	/// Main menu's Play, then the store's Play: the countdown starts.
 	/// </summary>
@@ -26,28 +16,6 @@ public class FlowTests
 		Commands.press("btPlay");
 		Commands.press("btPlay");
 		Assert.Equal(GameState.State.Prepare, GameState.state);
-	}
-
-	static void toPlay()
-	{
-		GameData.setFirstInGameToFalse();
-		run();
-		Commands.wait(3.5f);
-		Assert.Equal(GameState.State.Play, GameState.state);
-	}
-
-	/// <summary>
-	/// Steers into the side until the blood runs out.
-	/// </summary>
-	static void crashOut()
-	{
-		for (int i = 0; i < 200 && GameState.state != GameState.State.Over; i++)
-		{
-			Commands.tilt(i % 40 < 20 ? 1 : -1);
-			Commands.wait(0.3f);
-		}
-		Commands.tilt(0);
-		Assert.Equal(GameState.State.Over, GameState.state);
 	}
 
 	[Fact]
@@ -71,7 +39,9 @@ public class FlowTests
 	public void countdownEndsInPlay()
 	{
 		start();
-		toPlay();
+		GameData.setFirstInGameToFalse();
+		run();
+		Assert.True(until(() => GameState.state == GameState.State.Play, 6));
 		Assert.False(showing("UIReadyGo"));
 		Assert.True(showing("btPause"));
 	}

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Run;
 
 /// <summary>
 /// The store and the coin packs through the scene: buying, selecting a car, Play through the store,
@@ -9,14 +10,6 @@ using Xunit;
 /// </summary>
 public class StoreTests
 {
-	static string start()
-	{
-		string path = Directory.CreateTempSubdirectory().FullName;
-		GameController.enterMode = GameController.EnterMode.UI_MainMenu;
-		Scenes.start(path);
-		return path;
-	}
-
 	/// <summary>
 	/// A fresh device reading a copy of the saved file.
 	/// </summary>
@@ -36,7 +29,6 @@ public class StoreTests
 		Commands.wait(1.1f);
 	}
 
-	static bool showing(string name) { return Host.Find(name) != null; }
 	static string text(string name) { return Host.Find(name).guiText.text; }
 
 	static int newBonuses(bool[] had)
