@@ -128,7 +128,11 @@ public static class Scenes
 		playing.leftHandPos_HideProgressBar = new Vector2(10, 600);
 		clip(playing.multiplierNum.gameObject, "MultiplierNum_Up", 0.5f);
 		clip(playing.shiftUpObject, "ShiftUp", 1.5f);
-		clip(playing.distanceHintObject, "DistanceHint", 2f);
+		// The hint's clip shows its number while it plays (Unity's clip animates its enabled flag).
+		AnimationClip distanceHint = clip(playing.distanceHintObject, "DistanceHint", 2f);
+		distanceHint.AddEvent(new AnimationEvent { time = 0, functionName = "showPieces", intParameter = 1 });
+		distanceHint.AddEvent(new AnimationEvent { time = 2f, functionName = "showPieces" });
+		playing.distanceHintObject.AddComponent<AnimatedPieces>();
 		clip(playing.newBest.gameObject, "NewBest", 1.5f);
 		wire(child(playing.transform, "speedPointer").AddComponent<SpeedPointerRotate>());
 
@@ -418,5 +422,22 @@ public static class Scenes
 		Component c = o.GetComponent(type) ?? o.AddComponent(type);
 		if (type.Assembly == typeof(GameData).Assembly) wire(c);
 		return c;
+	}
+}
+
+/// <summary>
+/// What a clip animates in Unity and the stand-in does not: the GUI pieces under the object, shown
+/// by the clip's event at its start and hidden by the one at its end.
+/// </summary>
+public class AnimatedPieces : MonoBehaviour
+{
+	void showPieces(int isOn)
+	{
+		for (int i = 0; i < transform.childCount; i++)
+		{
+			GameObject g = transform.GetChild(i).gameObject;
+			if (g.guiText) g.guiText.enabled = isOn == 1;
+			if (g.guiTexture) g.guiTexture.enabled = isOn == 1;
+		}
 	}
 }
