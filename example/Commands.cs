@@ -144,7 +144,27 @@ public static class Commands
 		foreach (GameObject o in Host.Objects)
 			if (o.transform.parent == null && o.activeInHierarchy)
 				foreach (GameObject section in sections(o)) describe(section, all);
+		road(all);
 		return all.ToString();
+	}
+
+	static readonly string[] laneNames = { "left", "middle", "right" };
+
+	/// <summary>
+	/// What the road shows during a run, as a renderer would: the car's lane, and the traffic and the
+	/// road extra ahead, each with its lane and its distance ahead of the car.
+	/// </summary>
+	static void road(StringBuilder all)
+	{
+		if (GameState.state == GameState.State.UI || GameState.state == GameState.State.Null) return;
+		Vector3 car = GameController.instance.carCtrl.currentCar.transform.position;
+		all.Append("\nroad: car ").Append(laneNames[Lane.inLane(car.x)]);
+		foreach (GameObject o in Host.Objects)
+			if (o.activeInHierarchy && o.name.StartsWith("traffic"))
+				all.Append(", traffic ").Append(laneNames[Lane.inLane(o.transform.position.x)]).Append(' ').Append((int)(o.transform.position.z - car.z));
+		RoadEx ex = RoadEx.currentRoadEx;
+		if (ex != null)
+			all.Append(", ").Append(ex.roadex_Type).Append(' ').Append(laneNames[ex.laneType]).Append(' ').Append((int)(ex.transform.position.z - car.z));
 	}
 
 	/// <summary>
