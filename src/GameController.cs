@@ -192,13 +192,6 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	public void gameOver()
 	{
-		// Save-me left without a life: the run was recorded when it ended, back to the game-over screen.
-		if (GameState.state == GameState.State.SaveMe)
-		{
-			setState(GameState.State.Over);
-			return;
-		}
-		
 		int score = (int)UIPlaying.score;
 		// A run continued after save-me keeps one entry: its new score replaces the recorded one.
 		if (recordedScore < 0)
@@ -278,10 +271,6 @@ public class GameController : MonoBehaviour
 		case GameState.State.Pause:
 			carCtrl.onPauseEnter(); roadCtrl.onPauseEnter(); aiCtrl.onPauseEnter(); uiCtrl.onPauseEnter();
 			break;
-		case GameState.State.SaveMe:
-			// Only a screen over the game-over screen: the run stays as it ended.
-			uiCtrl.onSaveMeEnter();
-			break;
 		}
 	}
 	
@@ -311,9 +300,6 @@ public class GameController : MonoBehaviour
 			break;
 		case GameState.State.Pause:
 			carCtrl.onPauseExit(); roadCtrl.onPauseExit(); aiCtrl.onPauseExit(); uiCtrl.onPauseExit();
-			break;
-		case GameState.State.SaveMe:
-			uiCtrl.onSaveMeExit();
 			break;
 		}
 	}

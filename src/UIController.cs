@@ -92,11 +92,12 @@ public class UIController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The game-over screen's save-me: the window over it, to use or buy a life.
+	/// The game-over screen's save-me: the window over it, to use or buy a life. The state stays
+	/// Over: leaving without a life only gives the game-over screen its buttons back
+	/// (UIGameOver.onExitSaveMe), and a life used goes on through Car.rebirth (Recover).
 	/// </summary>
 	public void saveMe()
 	{
-		gameCtrl.setState(GameState.State.SaveMe);
 		uiSaveMe.show();
 	}
 	
@@ -132,12 +133,6 @@ public class UIController : MonoBehaviour
 	public void onOverEnter()
 	{
 		uiPlaying.hideButtons();
-		// Back from save-me without a life: the game-over screen is still up, its buttons come back.
-		if (GameState.preState == GameState.State.SaveMe)
-		{
-			uiGameOver.onExitSaveMe(true);
-			return;
-		}
 		uiGameOver.show();
 		AudioController.playSound(AudioName.GameOver);
 	}
@@ -145,7 +140,6 @@ public class UIController : MonoBehaviour
 	{
 		uiPause.show();
 	}
-	public void onSaveMeEnter() {}
 	
 	public void onUIExit() {}
 	public void onPrepareExit() {}
@@ -154,17 +148,12 @@ public class UIController : MonoBehaviour
 	public void onRecoverExit() {}
 	public void onOverExit()
 	{
-		// Save-me opens over the game-over screen, which stays.
-		if (GameState.state != GameState.State.SaveMe) hideGameOver();
+		// A life used in save-me has already closed it (UIGameOver.onExitSaveMe).
+		if (uiGameOver.gameObject.active) hideGameOver();
 	}
 	public void onPauseExit()
 	{
 		uiPause.hide();
-	}
-	public void onSaveMeExit()
-	{
-		// A life used (Recover) or a retry leaves the game-over screen; an exit goes back to it (Over).
-		if (GameState.state != GameState.State.Over) hideGameOver();
 	}
 	
 	void hideGameOver()
