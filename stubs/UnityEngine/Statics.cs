@@ -121,11 +121,33 @@ namespace UnityEngine
 	}
 
 	/// <summary>Kept in memory; a fresh device (Host.Reset) has none.</summary>
+	/// <summary>Kept as on the device: in a file under the persistent data path, read again when that path changes.</summary>
 	public static partial class PlayerPrefs
 	{
 		static Dictionary<string, int> ints = new Dictionary<string, int>();
-		public static int GetInt(string key, int defaultValue = 0) { int v; return ints.TryGetValue(key, out v) ? v : defaultValue; }
-		public static void SetInt(string key, int value) { ints[key] = value; }
-		internal static void reset() { ints.Clear(); }
+		static string loadedFrom;
+		static string file { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
+		public static int GetInt(string key, int defaultValue = 0) { load(); int v; return ints.TryGetValue(key, out v) ? v : defaultValue; }
+		public static void SetInt(string key, int value)
+		{
+			load();
+			ints[key] = value;
+			List<string> lines = new List<string>();
+			foreach (KeyValuePair<string, int> p in ints) lines.Add(p.Key + "=" + p.Value);
+			File.WriteAllLines(file, lines);
+		}
+		static void load()
+		{
+			if (loadedFrom == file) return;
+			loadedFrom = file;
+			ints.Clear();
+			if (!File.Exists(file)) return;
+			foreach (string line in File.ReadAllLines(file))
+			{
+				int i = line.LastIndexOf('=');
+				ints[line.Substring(0, i)] = int.Parse(line.Substring(i + 1));
+			}
+		}
+		internal static void reset() { loadedFrom = null; }
 	}
 }

@@ -29,13 +29,13 @@ public class GameDataTests : System.IDisposable
 	}
 
 	/// <summary>
-	/// The saved file copied to a new folder, so PlayerPrefs1 reads it afresh, then GameData.init.
+	/// The saved files copied to a new folder, so PlayerPrefs1 reads them afresh, then GameData.init.
 	/// </summary>
 	static void reopen()
 	{
 		string old = Application.persistentDataPath;
 		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
-		File.Copy(old + "/PlayerPrefs1.txt", Application.persistentDataPath + "/PlayerPrefs1.txt");
+		foreach (string f in Directory.GetFiles(old)) File.Copy(f, Path.Combine(Application.persistentDataPath, Path.GetFileName(f)));
 		GameData.init();
 	}
 
