@@ -8,14 +8,6 @@ using static Run;
 /// </summary>
 public class AchievementsTests
 {
-	static int bonusOfNew(bool[] had)
-	{
-		int bonus = 0;
-		for (int i = 0; i < had.Length; i++)
-			if (GameData.achivements[i] && !had[i]) bonus += AchievementsSystem.achievementsContents[i].bonus;
-		return bonus;
-	}
-
 	/// <summary>
 	/// Waits for the hint of that achievement to show; false if it does not within the time.
 	/// </summary>
@@ -44,7 +36,7 @@ public class AchievementsTests
 		bool[] had = (bool[])GameData.achivements.Clone();
 		crashOut();
 		Assert.True(GameData.achivements[0]);
-		Assert.Equal(gold + UIPlaying.countCoins + bonusOfNew(had), GameData.goldAmounts);
+		Assert.Equal(gold + UIPlaying.countCoins + newBonuses(had), GameData.goldAmounts);
 		Assert.True(hintShows("Rookie", 12));
 
 		// The next run takes the items left, not the starter stock; so does a fresh start.

@@ -84,14 +84,6 @@ public class FlowTests
 		Assert.Equal(GameState.State.Play, GameState.state);
 	}
 
-	static int newBonuses(bool[] had)
-	{
-		int bonus = 0;
-		for (int i = 0; i < had.Length; i++)
-			if (GameData.achivements[i] && !had[i]) bonus += AchievementsSystem.achievementsContents[i].bonus;
-		return bonus;
-	}
-
 	[Fact]
 	public void gameOverRecordsTheScoreAndAddsTheCoinsOnce()
 	{

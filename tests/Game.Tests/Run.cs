@@ -56,4 +56,15 @@ public static class Run
 	/// Whether the live object of that name shows.
 	/// </summary>
 	public static bool showing(string name) { return Host.Find(name) != null; }
+
+	/// <summary>
+	/// The gold bonuses of the achievements obtained since had was taken.
+	/// </summary>
+	public static int newBonuses(bool[] had)
+	{
+		int bonus = 0;
+		for (int i = 0; i < had.Length; i++)
+			if (GameData.achivements[i] && !had[i]) bonus += AchievementsSystem.achievementsContents[i].bonus;
+		return bonus;
+	}
 }

@@ -31,14 +31,6 @@ public class StoreTests
 
 	static string text(string name) { return Host.Find(name).guiText.text; }
 
-	static int newBonuses(bool[] had)
-	{
-		int bonus = 0;
-		for (int i = 0; i < had.Length; i++)
-			if (GameData.achivements[i] && !had[i]) bonus += AchievementsSystem.achievementsContents[i].bonus;
-		return bonus;
-	}
-
 	[Fact]
 	public void buyingTakesThePriceAndKeepsAfterReload()
 	{
