@@ -221,8 +221,6 @@ public class AiController : MonoBehaviour
 	public void onRecoverEnter() {}
 	public void onOverEnter() {}
 	public void onPauseEnter() {}
-	public void onSaveMeEnter() {}
-	public void onTutorialEnter() {}
 	
 	public void onUIExit() {}
 	public void onPrepareExit() {}
@@ -231,6 +229,4 @@ public class AiController : MonoBehaviour
 	public void onRecoverExit() {}
 	public void onOverExit() {}
 	public void onPauseExit() {}
-	public void onSaveMeExit() {}
-	public void onTutorialExit() {}
 }
