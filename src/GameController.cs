@@ -296,6 +296,8 @@ public class GameController : MonoBehaviour
 			carCtrl.onRecoverExit(); roadCtrl.onRecoverExit(); aiCtrl.onRecoverExit(); uiCtrl.onRecoverExit();
 			break;
 		case GameState.State.Over:
+		case GameState.State.SaveMe:
+			// Save-me is a window over the game-over screen: the run is left when either is.
 			carCtrl.onOverExit(); roadCtrl.onOverExit(); aiCtrl.onOverExit(); uiCtrl.onOverExit();
 			break;
 		case GameState.State.Pause:

@@ -92,12 +92,13 @@ public class UIController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The game-over screen's save-me: the window over it, to use or buy a life. The state stays
-	/// Over: leaving without a life only gives the game-over screen its buttons back
-	/// (UIGameOver.onExitSaveMe), and a life used goes on through Car.rebirth (Recover).
+	/// The game-over screen's save-me (state SaveMe): the window over it, to use or buy a life. Left
+	/// without a life it gives the game-over screen its buttons back (UIGameOver.onExitSaveMe); a life
+	/// used goes on through Car.rebirth (Recover).
 	/// </summary>
 	public void saveMe()
 	{
+		gameCtrl.setState(GameState.State.SaveMe);
 		uiSaveMe.show();
 	}
 	
@@ -148,8 +149,8 @@ public class UIController : MonoBehaviour
 	public void onRecoverExit() {}
 	public void onOverExit()
 	{
-		// A life used in save-me has already closed it (UIGameOver.onExitSaveMe).
-		if (uiGameOver.gameObject.active) hideGameOver();
+		// Save-me opens over it; a life used there has already closed it (UIGameOver.onExitSaveMe).
+		if (GameState.state != GameState.State.SaveMe && uiGameOver.gameObject.active) hideGameOver();
 	}
 	public void onPauseExit()
 	{

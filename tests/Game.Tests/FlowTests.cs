@@ -103,6 +103,7 @@ public class FlowTests
 		// A life from save-me: the run goes on, and its end replaces its score and adds only the new coins.
 		Commands.press("no");
 		Commands.press("btSaveMe");
+		Assert.Equal(GameState.State.SaveMe, GameState.state);
 		Assert.True(showing("UISaveMe"));
 		Commands.press("btYeah");
 		Assert.False(showing("UIGameOver"));

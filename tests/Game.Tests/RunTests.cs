@@ -68,6 +68,8 @@ public class RunTests
 	public void theMagnetPickupPullsInTheCoinsOfEveryLane()
 	{
 		play();
+		// Only the test's pickup and coins: none of the road's own.
+		road.enabled = false;
 		Magnet magnet = road.magnet;
 		magnet.show(30);
 		toLane(magnet.transform.position.x);
@@ -78,8 +80,8 @@ public class RunTests
 		GoldCreater.instance.createGold(GoldCreater.Type_ThreeLine, new Vector3(0, 0, 60));
 		Commands.wait(4);
 		Assert.Equal(45, UIPlaying.countCoins);
-		Commands.wait(15);
-		Assert.False(Run.showing("magnetObject"));
+		// It wears off 15 s after the pickup.
+		Assert.True(Run.until(() => !Run.showing("magnetObject"), 11.5f));
 	}
 
 	[Fact]

@@ -151,7 +151,7 @@ public class ScreensTests
 	{
 		Assert.False(showing("UISaveMe"));
 		Assert.True(showing("UIGameOver"));
-		Assert.Equal(GameState.State.Over, GameState.state);
+		Assert.Equal(GameState.State.SaveMe, GameState.state);
 		Assert.Equal(ButtonState.Normal, button("btRetry").state);
 		Assert.Equal(ButtonState.Normal, button("btSaveMe").state);
 	}

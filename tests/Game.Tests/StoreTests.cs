@@ -137,6 +137,7 @@ public class StoreTests
 		Assert.Equal(GameState.State.Over, GameState.state);
 		Commands.press("no");
 		Commands.press("btSaveMe");
+		Assert.Equal(GameState.State.SaveMe, GameState.state);
 		Assert.True(showing("UISaveMe"));
 		Assert.True(showing("btBuy"));
 	}
