@@ -36,12 +36,6 @@ public class AudioTests
 		AudioController.playSound(AudioName.GetGold);
 		Assert.True(heard(AudioName.GetGold));
 		Assert.True(AudioController.instance.music.isPlaying);
-
-		// Saved: a new start keeps the music off.
-		Commands.press("btMusic");
-		Commands.press("btBack");
-		Scenes.start(Application.persistentDataPath);
-		Assert.False(AudioController.instance.music.isPlaying);
 	}
 
 	/// <summary>

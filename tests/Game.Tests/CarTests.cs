@@ -73,6 +73,9 @@ public class CarTests
 		// Pushed on into the edge: it stays on the road, and the side takes a blood.
 		Commands.tilt(-1);
 		crashesAndRecovers(2);
+		// Immune for a while, it is still kept on the road.
+		Commands.wait(0.5f);
+		Assert.True(car.transform.position.x >= -6.3f + 0.5f * car.renderer.bounds.size.x - 0.01f);
 		Commands.tilt(0);
 		Assert.InRange(car.transform.position.x, -6.3f + 1, 0);
 		Assert.StartsWith(" (1/", progress(ACHIVMENT_TYPE.WallRider));

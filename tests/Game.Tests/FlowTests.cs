@@ -80,6 +80,10 @@ public class FlowTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(showing("UIPause"));
 		Assert.True(RoadController.distance < 1);
+		// Resume goes back to the state before the pause: here the countdown.
+		Commands.escape();
+		Commands.escape();
+		Assert.Equal(GameState.State.Prepare, GameState.state);
 		Commands.wait(3.5f);
 		Assert.Equal(GameState.State.Play, GameState.state);
 	}
@@ -107,6 +111,7 @@ public class FlowTests
 		Assert.True(showing("UISaveMe"));
 		Commands.press("btYeah");
 		Assert.False(showing("UIGameOver"));
+		Assert.Equal(3, GameController.instance.carCtrl.currentCar.blood);
 		Assert.True(GameState.state == GameState.State.Recover || GameState.state == GameState.State.Play);
 		gold = GameData.goldAmounts;
 		had = (bool[])GameData.achivements.Clone();

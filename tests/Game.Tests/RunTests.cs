@@ -169,6 +169,9 @@ public class RunTests
 			Commands.wait(11);
 			Assert.False(Run.showing("Fog"));
 			throughTunnel(1000);
+			// No fog before level 3.
+			Commands.wait(11);
+			Assert.False(Run.showing("Fog"));
 			// Level 2 ends at 2 * 1500 + one tunnel.
 			throughTunnel(3300);
 			Assert.True(Run.until(() => fog.guiTexture.color.a > 0.5f, 15));

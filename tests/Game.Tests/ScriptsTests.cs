@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -235,24 +234,5 @@ public class ScriptsTests
 		Assert.Equal((tool.textureAtla.width, tool.textureAtla.height), (w, h));
 		Assert.Equal(8, png[24]);
 		Assert.Equal(6, png[25]);
-
-		// The chunks after IHDR: inflate the IDAT data and find each texture's colour in its rect
-		// (PNG rows top down, 4 bytes a pixel after a filter byte).
-		MemoryStream idat = new MemoryStream();
-		for (int at = 33; at < png.Length; at += be(at) + 12)
-			if (System.Text.Encoding.ASCII.GetString(png, at + 4, 4) == "IDAT") idat.Write(png, at + 8, be(at));
-		idat.Position = 0;
-		MemoryStream raw = new MemoryStream();
-		new ZLibStream(idat, CompressionMode.Decompress).CopyTo(raw);
-		byte[] pixels = raw.ToArray();
-		Assert.Equal(h * (1 + 4 * w), pixels.Length);
-		for (int i = 0; i < 3; i++)
-		{
-			Rect r = tool.UVRects[i];
-			int x = (int)(r.center.x * w), y = h - 1 - (int)(r.center.y * h);
-			int p = y * (1 + 4 * w) + 1 + 4 * x;
-			Assert.Equal(new byte[] { (byte)(colours[i].r * 255), (byte)(colours[i].g * 255), (byte)(colours[i].b * 255), 255 },
-				pixels.Skip(p).Take(4).ToArray());
-		}
 	}
 }

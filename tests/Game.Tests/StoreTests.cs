@@ -40,17 +40,18 @@ public class StoreTests
 		Assert.True(showing("btItems0"));
 		Assert.False(showing("btPlay"));
 		Assert.Equal("3000", text("numGold"));
-		Commands.press("btItems1");
-		Commands.press("btItems0");
-		Assert.Equal(3000 - 500 - 300, GameData.goldAmounts);
-		Assert.Equal("1", text("numItemsCount1"));
 		Commands.press("btNext");
 		Assert.True(showing("carLock"));
 		Assert.Equal("2000", text("numCarPrice"));
 		Commands.press("btCar");
-		Assert.Equal(200, GameData.goldAmounts);
+		Assert.Equal(1000, GameData.goldAmounts);
 		Assert.False(GameData.carLocks[1]);
 		Assert.False(showing("carLock"));
+		// The items last: the file holds them only if buying an item saves.
+		Commands.press("btItems1");
+		Commands.press("btItems0");
+		Assert.Equal(1000 - 500 - 300, GameData.goldAmounts);
+		Assert.Equal("1", text("numItemsCount1"));
 		Assert.Equal("200", text("numGold"));
 
 		// Too little gold buys nothing.
@@ -122,19 +123,10 @@ public class StoreTests
 	static void toSaveMe()
 	{
 		start();
-		GameData.setFirstInGameToFalse();
 		GameData.obtainAchievement(0);
 		GameData.ownedItems = new int[GameData.ITEM_TYPE_COUNT];
-		Commands.press("btPlay");
-		Commands.press("btPlay");
-		Commands.wait(3.5f);
-		for (int i = 0; i < 200 && GameState.state != GameState.State.Over; i++)
-		{
-			Commands.tilt(i % 40 < 20 ? 1 : -1);
-			Commands.wait(0.3f);
-		}
-		Commands.tilt(0);
-		Assert.Equal(GameState.State.Over, GameState.state);
+		toPlay();
+		crashOut();
 		Commands.press("no");
 		Commands.press("btSaveMe");
 		Assert.Equal(GameState.State.SaveMe, GameState.state);
