@@ -53,6 +53,20 @@ public static class Run
 	}
 
 	/// <summary>
+	/// A fresh start past the first game, a run with no items crashed out, the rate prompt declined:
+	/// the game-over screen.
+	/// </summary>
+	public static void gameOverWithoutLives()
+	{
+		start();
+		GameData.obtainAchievement(0);
+		GameData.ownedItems = new int[GameData.ITEM_TYPE_COUNT];
+		toPlay();
+		crashOut();
+		Commands.press("no");
+	}
+
+	/// <summary>
 	/// Whether the live object of that name shows.
 	/// </summary>
 	public static bool showing(string name) { return Host.Find(name) != null; }

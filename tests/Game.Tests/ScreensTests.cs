@@ -159,12 +159,7 @@ public class ScreensTests
 	[Fact]
 	public void saveMeHintsStepBackAndExitsEndTheRun()
 	{
-		start();
-		GameData.obtainAchievement(0);
-		GameData.ownedItems = new int[GameData.ITEM_TYPE_COUNT];
-		toPlay();
-		crashOut();
-		Commands.press("no");
+		gameOverWithoutLives();
 		GameData.saveGoldAmounts(0);
 		Commands.press("btSaveMe");
 		Assert.Equal(ButtonState.Disable, button("btRetry").state);

@@ -122,12 +122,7 @@ public class StoreTests
 	/// </summary>
 	static void toSaveMe()
 	{
-		start();
-		GameData.obtainAchievement(0);
-		GameData.ownedItems = new int[GameData.ITEM_TYPE_COUNT];
-		toPlay();
-		crashOut();
-		Commands.press("no");
+		gameOverWithoutLives();
 		Commands.press("btSaveMe");
 		Assert.Equal(GameState.State.SaveMe, GameState.state);
 		Assert.True(showing("UISaveMe"));
