@@ -270,6 +270,9 @@ public class GameController : MonoBehaviour
 			break;
 		case GameState.State.Pause:
 			carCtrl.onPauseEnter(); roadCtrl.onPauseEnter(); aiCtrl.onPauseEnter(); uiCtrl.onPauseEnter();
+			// The run may be left from here (Retry, Main Menu, the app closed): what it used stays used.
+			GameData.saveOwnedItems((int[])gameProp.getPropsInPack().Clone());
+			PreviewLabs.PlayerPrefs1.Flush();
 			break;
 		}
 	}

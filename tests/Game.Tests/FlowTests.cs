@@ -89,6 +89,21 @@ public class FlowTests
 	}
 
 	[Fact]
+	public void anItemUsedStaysUsedWhenTheRunIsLeftFromThePause()
+	{
+		start();
+		GameData.obtainAchievement(0);
+		GameData.ownedItems = new[] { 2, 2, 2, 0 };
+		toPlay();
+		Commands.press("btHide");
+		Commands.press("btPause");
+		Commands.press("btRetry");
+		Assert.Equal(1, GameController.instance.gameProp.getPropAmounts(GameProp.Type.Hide));
+		reopen();
+		Assert.Equal(1, GameData.ownedItems[(int)GameProp.Type.Hide]);
+	}
+
+	[Fact]
 	public void gameOverRecordsTheScoreAndAddsTheCoinsOnce()
 	{
 		start();

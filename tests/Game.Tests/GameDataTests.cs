@@ -3,6 +3,7 @@ using System.Reflection;
 using PreviewLabs;
 using UnityEngine;
 using Xunit;
+using static Run;
 
 /// <summary>
 /// The saved game: GameData through PlayerPrefs1, each test in a temporary persistent data path.
@@ -25,17 +26,6 @@ public class GameDataTests : System.IDisposable
 		GameController.isDebugMode = debug;
 		GameController.currentActivity = activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
 		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
-		GameData.init();
-	}
-
-	/// <summary>
-	/// The saved files copied to a new folder, so PlayerPrefs1 reads them afresh, then GameData.init.
-	/// </summary>
-	static void reopen()
-	{
-		string old = Application.persistentDataPath;
-		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
-		foreach (string f in Directory.GetFiles(old)) File.Copy(f, Path.Combine(Application.persistentDataPath, Path.GetFileName(f)));
 		GameData.init();
 	}
 

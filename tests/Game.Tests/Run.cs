@@ -67,6 +67,17 @@ public static class Run
 	}
 
 	/// <summary>
+	/// The saved files copied to a new folder, so PlayerPrefs1 reads them afresh, then GameData.init.
+	/// </summary>
+	public static void reopen()
+	{
+		string old = Application.persistentDataPath;
+		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+		foreach (string f in Directory.GetFiles(old)) File.Copy(f, Path.Combine(Application.persistentDataPath, Path.GetFileName(f)));
+		GameData.init();
+	}
+
+	/// <summary>
 	/// Whether the live object of that name shows.
 	/// </summary>
 	public static bool showing(string name) { return Host.Find(name) != null; }
