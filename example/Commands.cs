@@ -151,7 +151,7 @@ public static class Commands
 	static readonly string[] laneNames = { "left", "middle", "right" };
 
 	/// <summary>
-	/// What the road shows during a run, as a renderer would: the car's lane, and the traffic and the
+	/// What the road shows during a run, as a renderer would: the car's lane, a tunnel, and the traffic and the
 	/// road extra ahead, each with its lane and its distance ahead of the car.
 	/// </summary>
 	static void road(StringBuilder all)
@@ -159,6 +159,7 @@ public static class Commands
 		if (GameState.state == GameState.State.UI || GameState.state == GameState.State.Null) return;
 		Vector3 car = GameController.instance.carCtrl.currentCar.transform.position;
 		all.Append("\nroad: car ").Append(laneNames[Lane.inLane(car.x)]);
+		if (RoadController.isInTunnel) all.Append(", in a tunnel");
 		foreach (GameObject o in Host.Objects)
 			if (o.activeInHierarchy && o.name.StartsWith("traffic"))
 				all.Append(", traffic ").Append(laneNames[Lane.inLane(o.transform.position.x)]).Append(' ').Append((int)(o.transform.position.z - car.z));

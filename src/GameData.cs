@@ -618,7 +618,7 @@ public class GameData
       }
     }
   
-    if (a < SCENE_SCORE_COUNT - 1)
+    if (match && a < SCENE_SCORE_COUNT - 1)
     {
       scores[a + 1] = newScore;
       carsScore[a + 1] = currentCar;

@@ -149,7 +149,7 @@ public class Road : MonoBehaviour
         /// </summary>
         private const int MAX_TIME_QUEEN_LENGTH = 1 << 6;
         public const int BIT_NUMBER = 0x3f;
-        public const int BIT_NUMBER_COUNT = 7;
+        public const int BIT_NUMBER_COUNT = 6;
 
         public int tail, head;
         public int[] times = new int[MAX_TIME_QUEEN_LENGTH];

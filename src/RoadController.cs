@@ -75,7 +75,7 @@ public class RoadController : MonoBehaviour {
 		
 		//现实隧道走向
 		if(!isInTunnel) {
-			// Example: level 2 with 1500 per level gives 2*1500 + 1*300 = 3300.
+			// Example: level 2 ends at 1000 + 1500 + 1*300 = 2800.
 			if(distance > getSwitchDistance(countLevel)) {
 				switchRoad(true);
 				isInTunnel = true;
@@ -148,7 +148,11 @@ public class RoadController : MonoBehaviour {
 	/// Total distance to the end of a level: all earlier levels plus the tunnels between them.
 	/// </summary>
 	float getSwitchDistance(int level) {
-		return level * oneLevelDistance + (level - 1) * tunnelLength;
+		float switchDistance = (level - 1) * tunnelLength;
+		for(int i = 0; i < level; i++) {
+			switchDistance += oneLevelDistanceList[i < oneLevelDistanceList.Length ? i : oneLevelDistanceList.Length - 1];
+		}
+		return switchDistance;
 	} 
 	
 	void switchRoad(bool isEnterTunnel) {

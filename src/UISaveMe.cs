@@ -59,9 +59,10 @@ public class UISaveMe : MonoBehaviour {
 	
 	void Update(){
 		
-		// Escape steps back one level: from more coins back to buy (unless that panel is frozen),
-		// from the buy hint back to the window, and otherwise it ends the run.
-		if(Input.GetKeyDown(KeyCode.Escape)){
+		// Escape (not while the window moves out) steps back one level: from more coins back to buy
+		// (unless that panel is frozen), from the buy hint back to the window, and otherwise it ends
+		// the run.
+		if(Input.GetKeyDown(KeyCode.Escape) && !(animation && animation.IsPlaying("SaveMe_MoveOut"))){
 			isUserOperated = true;
 			if(currentWindow == windowMoreCoinsFlag){
 				if(!UIMoreCoins.isFreeze){

@@ -115,6 +115,9 @@ public class GameDataTests : System.IDisposable
 		Assert.True(GameData.replaceScore(55, 5));
 		Assert.Equal(new[] { 100, 95, 90, 80, 70, 60, 55, 50, 40, 30 }, GameData.scores);
 		Assert.False(GameData.replaceScore(30, 5));
+		// An old score that is not the car's own entry replaces nothing.
+		Assert.False(GameData.replaceScore(97, 85));
+		Assert.Equal(new[] { 100, 95, 90, 80, 70, 60, 55, 50, 40, 30 }, GameData.scores);
 
 		// A run that tied the bottom was turned away by insertScore; going on, it is inserted as a new score.
 		table(100, 90, 80, 70, 60, 50, 40, 30, 20, 10);

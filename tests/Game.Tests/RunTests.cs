@@ -172,8 +172,8 @@ public class RunTests
 			// No fog before level 3.
 			Commands.wait(11);
 			Assert.False(Run.showing("Fog"));
-			// Level 2 ends at 2 * 1500 + one tunnel.
-			throughTunnel(3300);
+			// Level 2 ends at 1000 + 1500 + one tunnel.
+			throughTunnel(2800);
 			Assert.True(Run.until(() => fog.guiTexture.color.a > 0.5f, 15));
 			Assert.True(Run.showing("driveFogHint(Clone)"));
 			Commands.press("btDriveFog");
