@@ -173,7 +173,7 @@ public class UIPlaying : MonoBehaviour {
 		if(Mathf.Abs(multiplier-5) < 0.001f){
 			multiplierProgressBar.setXProgress(1);
 		}else{
-			multiplierProgressBar.setXProgress((multiplier-1)/(4));
+			multiplierProgressBar.setXProgress((multiplier-1)/4);
 		}
 	}
 	
@@ -273,7 +273,7 @@ public class UIPlaying : MonoBehaviour {
 			showSpeedf = (currentShowBaseSpeed + bl*(currentShowTopSpeed-currentShowBaseSpeed));
 		}
 		else{
-			bl = (float)CarController.carSpeed/c.currentBaseSpeed;
+			bl = CarController.carSpeed/c.currentBaseSpeed;
 			showSpeedf = bl*(currentShowBaseSpeed);
 		}
 		numSpeed.text = Mathf.RoundToInt((showSpeedf>=0)?showSpeedf:0).ToString();
@@ -283,10 +283,7 @@ public class UIPlaying : MonoBehaviour {
 		preDistance = RoadController.distance;
 		
 		//计算分数
-			float multiplierDeno = (showSpeedf - currentShowBaseSpeed)/10 + 1;
-			float scoreMultiplierf = (multiplierDeno) >= 1 ? (multiplierDeno) : ( (1) >= 1 ? 1 : 1);
-			scoreMultiplierf = scoreMultiplierf >= 1 ? scoreMultiplierf : 1;
-			scoreMultiplierf = scoreMultiplierf <= 5 ? scoreMultiplierf : 5;
+		float scoreMultiplierf = Mathf.Clamp((showSpeedf - currentShowBaseSpeed)/10 + 1, 1, 5);
 		
 		// 更新分数倍率进度条
 		updateMultiplierProgressBar(scoreMultiplierf);
