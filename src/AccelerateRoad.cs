@@ -42,7 +42,7 @@ public class AccelerateRoad : RoadEx
         }
 
         // Hidden only after its far end is 10 units behind.
-        if (transform.position.z + 0.5f * length < -10f)
+        if (transform.position.z + 0.5f * length < RoadController.bottom)
         {
             hide();
         }

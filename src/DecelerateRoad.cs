@@ -20,7 +20,7 @@ public class DecelerateRoad : AccelerateRoad
         {
             transform.position += new Vector3(0f, 0f, -CarController.carSpeed * MySmoothDeltaTime.deltaTime);
         }
-        if (transform.position.z + 0.5f * length < -10f)
+        if (transform.position.z + 0.5f * length < RoadController.bottom)
         {
             hide();
         }

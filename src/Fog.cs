@@ -10,7 +10,7 @@ public class Fog : MonoBehaviour
 	/// <summary>
 	/// The 0 to 255 alpha limit normalized to Unity's 0 to 1 range, about 0.502.
 	/// </summary>
-	private const float		maxAlphaNormalize = 128.0f / 255.0f;
+	private const float		maxAlphaNormalize = maxAlpha / 255.0f;
 	
 	private const float		appearTime = 2.0f;
 	private const float		hideTime = 2.0f;

@@ -43,10 +43,10 @@ public class GameProp : MonoBehaviour {
 	/// </summary>
 	public void init(){
 		//初始状态
-		if(!GameData.achivements[0]){
+		if(!GameData.achivements[(int)ACHIVMENT_TYPE.FirstGame]){
 			for(int i=0;i<propsInPack.Length;++i){
-				// Index 3 is Magnet, so the starting stock is 2 of each other item and 0 magnets.
-				if(i != 3){
+				// Every item but Magnet starts with 2.
+				if(i != (int)Type.Magnet){
 					propsInPack[i] = 2;
 				}
 			}

@@ -115,7 +115,7 @@ public class Gold : MonoBehaviour {
 			// forward.
 			transform.position += new Vector3(0,0,-CarController.carSpeed) * MySmoothDeltaTime.deltaTime;
 			//销毁
-			if(transform.position.z < -10f){
+			if(transform.position.z < RoadController.bottom){
 				// Past the car and off screen, the coin goes back to the pool without counting as
 				// collected.
 				destory(false);
@@ -140,7 +140,7 @@ public class Gold : MonoBehaviour {
 			}
 		}
 		//旋转
-		if(transform.position.z < 42f){
+		if(transform.position.z < RoadController.top){
 			transform.RotateAroundLocal(Vector3.up,MySmoothDeltaTime.deltaTime*rotateSpeed);
 		}
 	}

@@ -33,7 +33,7 @@ public class Magnet : MonoBehaviour
         }
         transform.position += new Vector3(0f, 0f, -CarController.carSpeed * MySmoothDeltaTime.deltaTime);
         // Past 10 units behind, it is hidden. The contact check below still runs in this frame.
-        if (transform.position.z < -10f)
+        if (transform.position.z < RoadController.bottom)
         {
             hide();
         }

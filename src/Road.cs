@@ -41,7 +41,7 @@ public class Road : MonoBehaviour
         }
         // Recycles when the front part's near edge is over 10 behind. With 28-long parts, that is
         // a centre below -24.
-        if (roadParts[firstPartIndex].transform.position.z < -0.5f * partLength + -10f)
+        if (roadParts[firstPartIndex].transform.position.z < -0.5f * partLength + RoadController.bottom)
         {
             if (!isNeedHide)
             {

@@ -70,9 +70,8 @@ public class RoadBlock : RoadEx {
 			transform.position += new Vector3(0.0f, 0.0f, -CarController.carSpeed * MySmoothDeltaTime.deltaTime);
 		}
 		
-		// Hides once the block's far end has passed 10 units behind the origin, matching
-		// RoadController.bottom.
-		if(transform.position.z + 0.5f * length < -10 && isShow) {
+		// Hides once the block's far end has passed 10 units behind the origin.
+		if(transform.position.z + 0.5f * length < RoadController.bottom && isShow) {
 			hide ();
 		}
 		

@@ -112,11 +112,11 @@ public class RoadController : MonoBehaviour {
 			//in tunnel always can show gold
 			if(MathUtil.isProbabilityTrue(goldProbability) || isInTunnel) {
 				//create gold
-				int colIndex = Random.Range (0,6);
+				int colIndex = Random.Range (0,GoldCreater.goldTypeCount);
 				goldCreater.createGold(colIndex,new Vector3(0.0f,0.0f,125.0f));
 				//if is in tunnel, create second gold
 				if(isInTunnel) {
-					int colIndex2 = Random.Range (0,6);
+					int colIndex2 = Random.Range (0,GoldCreater.goldTypeCount);
 					goldCreater.createGold(colIndex2,new Vector3(0.0f,0.0f,225.0f));
 				}
 				

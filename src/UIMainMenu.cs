@@ -36,8 +36,8 @@ public class UIMainMenu : MonoBehaviour
 
     void Update()
     {
-        // No menu input is handled while the game state is 0.
-        if ((int)GameState.state == 0) return;
+        // No menu input is handled while the game state is Null.
+        if (GameState.state == GameState.State.Null) return;
 
         if (btPlay.isClick)
         {

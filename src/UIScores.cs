@@ -21,13 +21,13 @@ public class UIScores : MonoBehaviour {
 	
 	public void show(){
 		gameObject.SetActiveRecursively(true);
-		// Always reads exactly ten entries, so scores, names, GameData.scores and
-		// GameData.carsScore must each hold at least ten.
-		for(int i=0; i<10; i++){
+		// Always reads SCENE_SCORE_COUNT entries, so scores and names must each hold at least that
+		// many.
+		for(int i=0; i<GameData.SCENE_SCORE_COUNT; i++){
 			scores[i].text = GameData.scores[i].ToString();
-			// A score of 0 marks an empty slot and shows dashes. Any other score looks up its car
-			// name, so its carsScore value must index carsName.
-			if(GameData.scores[i] == 0){
+			// A score at the default value marks an empty slot and shows dashes. Any other score looks
+			// up its car name, so its carsScore value must index carsName.
+			if(GameData.scores[i] == GameData.SCENE_SCORE_DEFUALT_VALUE){
 				names[i].text = "      -- --";
 			}else{
 				names[i].text = carsName[GameData.carsScore[i]];
