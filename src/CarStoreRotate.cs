@@ -4,10 +4,6 @@ public class CarStoreRotate : MonoBehaviour {
 
 	public MyButton btCarStoreVirtual;
 	
-	public CarStoreRotate()
-	{
-	}
-	
 	// Use this for initialization
 	void Start () {
 	}

@@ -576,9 +576,8 @@ public class GameData
   /// <param name="oldScore">Old score.</param>
   public static bool replaceScore(int newScore, int oldScore)
   {
-    int a = 0;
+    int a = SCENE_SCORE_COUNT - 1;
     bool match = false;
-    a = SCENE_SCORE_COUNT - 1;
     // The search runs upward from the bottom, so if the same score appears twice for the current
     // car, the lower entry is taken. Once matched, that slot counts as free: higher entries below
     // newScore shift down into it, and newScore lands just under the first entry at least as

@@ -96,7 +96,7 @@ public class GameProp : MonoBehaviour {
 	/// <returns><c>true</c> if has prop the specified type; otherwise, <c>false</c>.</returns>
 	public bool hasProp(Type type){
 		// Any non-zero count counts as owned.
-		return propsInPack[(int)type] == 0 ? false : true;
+		return propsInPack[(int)type] != 0;
 	}
 
 	/// <summary>

@@ -205,8 +205,7 @@ public class Gold : MonoBehaviour {
 		// 1.6.
 		bool xConsonance = Mathf.Abs(carPos.x -	prePos.x) < (goldLength+carXLength)/2;
 		bool zConsonance = Mathf.Abs(carPos.z - prePos.z)  < (goldLength+carZLength)/2;
-		bool ret = xConsonance && zConsonance;
-		return ret;
+		return xConsonance && zConsonance;
 	}
 	/// <summary>
 	/// 回收金币.

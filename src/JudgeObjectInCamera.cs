@@ -12,7 +12,7 @@ public class JudgeObjectInCamera : MonoBehaviour
     /// </summary>
     void Update()
     {
-        isRendering = curTime == lastTime ? false : true;
+        isRendering = curTime != lastTime;
         lastTime = curTime;
     }
 

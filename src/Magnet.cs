@@ -59,8 +59,7 @@ public class Magnet : MonoBehaviour
         Vector3 thisPos = transform.position;
         // Axis-aligned overlap: each distance is compared with half the summed sizes. A car 2 wide
         // gives |dx| < 1.6.
-        bool isCollision = Mathf.Abs(carPos.x - thisPos.x) < (length + carXLength) / 2f && Mathf.Abs(carPos.z - thisPos.z) < (length + carZLength) / 2f;
-        return isCollision;
+        return Mathf.Abs(carPos.x - thisPos.x) < (length + carXLength) / 2f && Mathf.Abs(carPos.z - thisPos.z) < (length + carZLength) / 2f;
     }
 
     public void show(float startPos)

@@ -112,7 +112,7 @@ public class RoadBlock : RoadEx {
 		}
 		
 		//show warning object
-		if(laneType == (int)Lane.Left) {
+		if(laneType == Lane.Left) {
 			warningObjectHandle = Instantiate(warningObject_L) as GameObject;
 			warningObjectHandle.animation.Play();
 		} else {

@@ -154,7 +154,7 @@ public class UIGameOver : MonoBehaviour
             if(GameData.goldAmounts >= UIStore.itmesPrice[i]) countCanBuy ++;
         }
         for(int i = 1; i < UIStore.carsPrice.Length; i ++) {
-            if(GameData.goldAmounts >= UIStore.carsPrice[i] && GameData.carLocks[i] == true) countCanBuy ++;
+            if(GameData.goldAmounts >= UIStore.carsPrice[i] && GameData.carLocks[i]) countCanBuy ++;
         }
         numCanBuyItemsCount.text = countCanBuy.ToString();
 
