@@ -590,12 +590,12 @@ public class GameData
         // The bottom entry does not change during the search, so this can only hold on the first
         // pass. The a++ cancels the loop's --a, so the bottom slot is revisited in shift mode and
         // the call acts like insertScore.
-        if ((scores[SCENE_SCORE_COUNT - 1] >= oldScore))
+        if (scores[SCENE_SCORE_COUNT - 1] >= oldScore)
         {
           match = true;
           a ++;
         }
-        else if (((scores[a] == oldScore) && (carsScore[a] == currentCar)))
+        else if (scores[a] == oldScore && carsScore[a] == currentCar)
         {
           match = true;
         }
